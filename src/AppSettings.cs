@@ -70,6 +70,19 @@ namespace Obsalin
         private bool fy = false;
         public bool bypassCSP { get => fy; set => fy = value; }
 
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string fz;
+        public string Rabbit_HostName { get => fz; set => fz = value; }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private string ga;
+        public string Rabbit_Domain { get => ga; set => ga = value; }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int gb;
+        public int JedaPembuatanLinkMin { get => gb; set => gb = value; }
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private int gc;
+        public int JedaPembuatanLinkMax { get => gc; set => gc = value; }
+
         /// <summary>
         /// Sets every default. It runs after the field initializers, so the values here are the
         /// ones that apply.
@@ -96,6 +109,11 @@ namespace Obsalin
             Username = "";
             Password = "";
             IsLoadImage = false;
+            Rabbit_HostName = "localhost";
+            Rabbit_Domain = "local";
+            // Seconds between two outbox sends.
+            JedaPembuatanLinkMin = 30;
+            JedaPembuatanLinkMax = 60;
         }
     }
 }

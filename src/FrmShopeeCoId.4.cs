@@ -2,9 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Threading.Tasks;
-using Obsalin.Shared;
-using ObsalinCore.helpers;
-using ObsalinCore.shared;
 using Sunny.UI;
 
 namespace Obsalin

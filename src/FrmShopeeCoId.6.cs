@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Obsalin.Utility;
 using RabbitMQ.Client;
 using RabbitMQ.Client.Events;
 using Sunny.UI;
@@ -151,7 +150,7 @@ public partial class FrmShopeeCoId : FrmWithCallBack
 		}
 	}
 
-	private async Task NavigateLogin()
+	private async Task ReloadPage()
 	{
 		LastMessage = null;
 		SelectedIds = new List<IdNama>();

@@ -1,7 +1,4 @@
 using Obsalin;
-using Obsalin.Shared;
-using Obsalin.Shared.Properties;
-using PriorityQueues;
 using System;
 using System.Net.Http;
 using System.Web;

@@ -33,7 +33,7 @@ namespace Obsalin
 						AddLog(result.IsError ? result.ErrMsg : result.Output, global::Module1.SERT("척첾첶첿", 313248976), true);
 					}
 					IsShopeeCoIdReady = true;
-					AddLog(BaseConfig<TranslationText>.Current.ToolReady.Replace(global::Module1.SERT("", 693814756), ToolCode), global::Module1.SERT("풴풓풛풒", 1957090557), true);
+					AddLog(BaseConfig<TranslationText>.Current.ToolReady.Replace("{0}", ToolCode), global::Module1.SERT("풴풓풛풒", 1957090557), true);
 					isReady = true;
 				}
 

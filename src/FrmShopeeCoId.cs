@@ -1,4 +1,3 @@
-using Obsalin.Shared;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

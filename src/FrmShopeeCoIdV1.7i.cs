@@ -19,7 +19,7 @@ namespace Obsalin
 {
     public partial class FrmShopeeCoId : FrmWithCallBack
     {
-        private async Task consum_to_client(string from, string to, string message, Account account,
+        private async Task RabbitAccount(string from, string to, string message, Account account,
             string partnerName, string tipePesan, string AgentId, long msgId, bool dariCRM = false)
         {
             var lanjut = 0;

@@ -9,7 +9,7 @@ namespace Obsalin
     {
         #region outbox
 
-        private void SyncControlState()
+        public void StopWorker()
         {
             IsStopped = true;
             TimerNextProcess.Enabled = false;
