@@ -2,6 +2,12 @@ namespace Obsalin
 {
     partial class FrmShopeeCoId
     {
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null) components.Dispose();
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();

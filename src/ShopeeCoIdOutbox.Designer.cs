@@ -2,6 +2,12 @@ namespace Obsalin
 {
     partial class ShopeeCoIdOutbox
     {
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) TimerNextProcess.Dispose();
+            base.Dispose(disposing);
+        }
+
         private void InitializeComponent()
         {
             this.PanelTop = new System.Windows.Forms.FlowLayoutPanel();
