@@ -22,6 +22,7 @@ namespace Obsalin.Tests
     public sealed class Ui : IDisposable
     {
         private static readonly SemaphoreSlim NextRun = new SemaphoreSlim(0);
+        private static readonly SemaphoreSlim Ended = new SemaphoreSlim(0);
         private static Thread uiThread;
 
         public readonly FrmShopeeCoId Form;
@@ -30,7 +31,16 @@ namespace Obsalin.Tests
         {
             if (uiThread == null)
             {
-                uiThread = new Thread(() => { while (true) { NextRun.Wait(); Program.Main(); } }) { IsBackground = true };
+                uiThread = new Thread(() =>
+                {
+                    while (true)
+                    {
+                        NextRun.Wait();
+                        try { Program.Main(); }
+                        catch (Exception ex) { Console.WriteLine("Program.Main: " + ex); }
+                        Ended.Release();
+                    }
+                }) { IsBackground = true };
                 uiThread.SetApartmentState(ApartmentState.STA);
                 uiThread.Start();
             }
@@ -103,6 +113,8 @@ namespace Obsalin.Tests
         {
             foreach (var dialog in Application.OpenForms.OfType<Form>().Where(f => f != Form).ToList()) Run(dialog.Close);
             Run(Form.Close);
+            if (!Ended.Wait(20000))
+                throw new TimeoutException("still open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
         }
     }
 
