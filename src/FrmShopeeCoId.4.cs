@@ -34,8 +34,9 @@ namespace Obsalin
                     await this.ReloadPage();
                 }
             }
-            catch
+            catch (Exception error)
             {
+                this.AddLog(error.Message, Module1.SERT("韦韑韑韌韑", 1629788067), true);
             }
         }
 
@@ -61,7 +62,7 @@ namespace Obsalin
                 if(!Directory.Exists(directory_file)) Directory.CreateDirectory(directory_file);
 
                 step = 3;
-                var ext = Path.GetExtension(Url);
+                var ext = Path.GetExtension(new Uri(Url).AbsolutePath);
                 var filename = directory_file + Module1.SERT("鈅", 1383567961) + DateTime.Now.ToString(Module1.SERT("❫❫❫❫❟❟❶❶❚❚❿❿❡❡", 1323640594)) + ext;
                 using (var client = new WebClient())
                 {

@@ -38,6 +38,7 @@ namespace Obsalin
         };
         langkah = 2;
 
+        _connection?.Dispose();
         _connection = factory.CreateConnection();
         langkah = 3;
 
@@ -138,6 +139,7 @@ namespace Obsalin
         catch (Exception er)
         {
                 this.AddLog(String.Format("CURRENT LANGKAH : {0} --- ERROR PESAN : {1}", langkah, er.Message), "ERROR CATCH RABBIT", true);
+                return;
         }
 
         langkah = 99;
@@ -174,6 +176,7 @@ namespace Obsalin
           VirtualHost = App.Rabbit_VirtualHost
         };
 
+        _connection?.Dispose();
         _connection = factory.CreateConnection();
         langkah = 2;
 

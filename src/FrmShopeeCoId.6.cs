@@ -30,6 +30,7 @@ public partial class FrmShopeeCoId : FrmWithCallBack
 			};
 			connectionFactory.VirtualHost = Module1.SERT("䖕", 1217283514);
 			errorStep = 2;
+			_connection?.Dispose();
 			_connection = connectionFactory.CreateConnection();
 			errorStep = 3;
 			_channel = _connection.CreateModel();
@@ -139,6 +140,7 @@ public partial class FrmShopeeCoId : FrmWithCallBack
 			catch (Exception caughtError)
 			{
 				AddLog(string.Format(Module1.SERT("", 781178744), errorStep, caughtError.Message), Module1.SERT("됍됪됢됫", 972928068), true);
+				return;
 			}
 			errorStep = 99;
 			string routingKey = App.Queue_Web + Module1.SERT("漝", 277311280) + App.Cfg.Rabbit_Domain;

@@ -5,6 +5,7 @@ namespace Obsalin
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null) components.Dispose();
+            if (disposing) _connection?.Dispose();
             base.Dispose(disposing);
         }
 

@@ -35,6 +35,7 @@ namespace Obsalin
                     VirtualHost = Module1.SERT("響", 460585701)
                 };
                 lanjut = 2;
+                _connection?.Dispose();
                 _connection = factory.CreateConnection();
                 lanjut = 3;
                 _channel = _connection.CreateModel();
@@ -151,6 +152,7 @@ namespace Obsalin
                 {
                     var msg = $"After Rabbit {lanjut} - {ex.Message}";
                     AddLog(msg, Module1.SERT("봉봾봾봣봾", 2096741708), true);
+                    return;
                 }
 
                 lanjut = 99;

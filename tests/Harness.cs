@@ -68,6 +68,9 @@ namespace Obsalin.Tests
                 .Invoke(Form.Aside, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
         });
 
+        /// <summary>The broker connection the form publishes through now.</summary>
+        public IConnection Connection => Run(() => (IConnection)typeof(FrmShopeeCoId).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form));
+
         public List<string> Logs => Run(() => Form.Session.Logs.Select(l => l.Message).ToList());
 
         /// <summary>The tool made ready by a first page message, as the program does.</summary>

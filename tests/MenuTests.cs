@@ -39,6 +39,10 @@ namespace Obsalin.Tests
                 Assert.True(ui.Run(() => ui.Form.IsDebug));
                 Assert.Equal(App.IdExtShopee, ui.Run(() => ui.Form.ListPsnRbt.Single().IdSender));
                 Assert.Contains(ui.Run(() => ui.Page.Scripts.ToList()), s => s.StartsWith(FrmShopeeCoId.Js_Send_Message) && s.Contains(App.IdExtShopee));
+                var first = ui.Connection;
+                ui.ClickMenu("22");
+                Assert.Equal("", Rabbit.Take(App.Rabbit_VirtualHost, queue).Detail.Body);
+                Assert.False(first.IsOpen);
 
                 var command = Texts.Success;
                 Texts.Success = "CheckStock";

@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
+using RabbitMQ.Client;
 using Sunny.UI;
 using Xunit;
 
@@ -72,6 +73,7 @@ namespace Obsalin.Tests
         public void SellersMessageGoesToTheAccountQueueWithTheSentMessagesIds()
         {
             Rabbit.Empty("響", AccountQueue);
+            IConnection last;
             using (var ui = new Ui())
             {
                 ui.LoginAs("111", "Seller");
@@ -86,12 +88,16 @@ namespace Obsalin.Tests
                 Assert.Equal(App.IdExtShopee, echo.Contact.Name);
                 Assert.Equal("0", echo.Detail.Note);
                 Assert.Empty(ui.Run(() => ui.Form.ListPsnRbt.ToList()));
+                var first = ui.Connection;
 
                 ui.PostPage(Chat("111", "222", "222"));
                 var own = Rabbit.Take("響", AccountQueue);
                 Assert.Equal("222", own.ToId);
                 Assert.Equal("礣", own.Detail.Note);
+                Assert.False(first.IsOpen);
+                last = ui.Connection;
             }
+            Assert.False(last.IsOpen);
         }
 
         [Fact]
@@ -108,6 +114,10 @@ namespace Obsalin.Tests
                 Assert.Equal("Seller", msg.ToName);
                 Assert.Equal("contact-222", msg.Contact.Name);
                 Assert.Empty(ui.Run(() => ui.Form.Inbox.LstInbox.ToList()));
+                var first = ui.Connection;
+                ui.PostPage(Chat("333", "111", "contact-333"));
+                Assert.Equal("333", Rabbit.Take("䖕", ContactQueue).SenderId);
+                Assert.False(first.IsOpen);
             }
         }
 
