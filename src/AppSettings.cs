@@ -13,75 +13,75 @@ namespace Obsalin
         /// windows.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string fi;
-        public string Username { get => fi; set => fi = value; }
+        private string _username;
+        public string Username { get => _username; set => _username = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string fj;
-        public string Password { get => fj; set => fj = value; }
+        private string _password;
+        public string Password { get => _password; set => _password = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fk;
-        public int IntervalIdleMin { get => fk; set => fk = value; }
+        private int _intervalIdleMin;
+        public int IntervalIdleMin { get => _intervalIdleMin; set => _intervalIdleMin = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fl;
-        public int IntervalIdleMax { get => fl; set => fl = value; }
+        private int _intervalIdleMax;
+        public int IntervalIdleMax { get => _intervalIdleMax; set => _intervalIdleMax = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fm;
-        public int IntervalNormalMin { get => fm; set => fm = value; }
+        private int _intervalNormalMin;
+        public int IntervalNormalMin { get => _intervalNormalMin; set => _intervalNormalMin = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fn;
-        public int IntervalNormalMax { get => fn; set => fn = value; }
+        private int _intervalNormalMax;
+        public int IntervalNormalMax { get => _intervalNormalMax; set => _intervalNormalMax = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fo;
-        public int IntervalFastMin { get => fo; set => fo = value; }
+        private int _intervalFastMin;
+        public int IntervalFastMin { get => _intervalFastMin; set => _intervalFastMin = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fp;
-        public int IntervalFastMax { get => fp; set => fp = value; }
+        private int _intervalFastMax;
+        public int IntervalFastMax { get => _intervalFastMax; set => _intervalFastMax = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool fq;
-        public bool IsLoadImage { get => fq; set => fq = value; }
+        private bool _isLoadImage;
+        public bool IsLoadImage { get => _isLoadImage; set => _isLoadImage = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fr = 0;
-        public int authTimeoutMs { get => fr; set => fr = value; }
+        private int _authTimeoutMs = 0;
+        public int authTimeoutMs { get => _authTimeoutMs; set => _authTimeoutMs = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fs = 0;
-        public int qrRefreshIntervalMs { get => fs; set => fs = value; }
+        private int _qrRefreshIntervalMs = 0;
+        public int qrRefreshIntervalMs { get => _qrRefreshIntervalMs; set => _qrRefreshIntervalMs = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int ft = 0;
-        public int qrTimeoutMs { get => ft; set => ft = value; }
+        private int _qrTimeoutMs = 0;
+        public int qrTimeoutMs { get => _qrTimeoutMs; set => _qrTimeoutMs = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fu = 0;
-        public int qrMaxRetries { get => fu; set => fu = value; }
+        private int _qrMaxRetries = 0;
+        public int qrMaxRetries { get => _qrMaxRetries; set => _qrMaxRetries = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool fv = false;
-        public bool restartOnAuthFail { get => fv; set => fv = value; }
+        private bool _restartOnAuthFail = false;
+        public bool restartOnAuthFail { get => _restartOnAuthFail; set => _restartOnAuthFail = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool fw = false;
-        public bool takeoverOnConflict { get => fw; set => fw = value; }
+        private bool _takeoverOnConflict = false;
+        public bool takeoverOnConflict { get => _takeoverOnConflict; set => _takeoverOnConflict = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int fx = 0;
-        public int takeoverTimeoutMs { get => fx; set => fx = value; }
+        private int _takeoverTimeoutMs = 0;
+        public int takeoverTimeoutMs { get => _takeoverTimeoutMs; set => _takeoverTimeoutMs = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool fy = false;
-        public bool bypassCSP { get => fy; set => fy = value; }
+        private bool _bypassCSP = false;
+        public bool bypassCSP { get => _bypassCSP; set => _bypassCSP = value; }
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string fz;
-        public string Rabbit_HostName { get => fz; set => fz = value; }
+        private string _rabbitHostName;
+        public string Rabbit_HostName { get => _rabbitHostName; set => _rabbitHostName = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string ga;
-        public string Rabbit_Domain { get => ga; set => ga = value; }
+        private string _rabbitDomain;
+        public string Rabbit_Domain { get => _rabbitDomain; set => _rabbitDomain = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int gb;
-        public int JedaPembuatanLinkMin { get => gb; set => gb = value; }
+        private int _jedaPembuatanLinkMin;
+        public int JedaPembuatanLinkMin { get => _jedaPembuatanLinkMin; set => _jedaPembuatanLinkMin = value; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int gc;
-        public int JedaPembuatanLinkMax { get => gc; set => gc = value; }
+        private int _jedaPembuatanLinkMax;
+        public int JedaPembuatanLinkMax { get => _jedaPembuatanLinkMax; set => _jedaPembuatanLinkMax = value; }
 
         /// <summary>
         /// Sets every default. It runs after the field initializers, so the values here are the
