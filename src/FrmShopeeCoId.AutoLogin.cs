@@ -33,7 +33,7 @@ namespace Obsalin
 						if (IsShopeeCoIdReady == false)
 						{
 							AddLog(Module1.SERT("", 1717644400), Module1.SERT("餂餥餭餤", 171415883), true);
-							((UIPage)this).ShowWarningNotifier(Module1.SERT("", 509179046), true, 5000);
+							ShowWarningNotifier(Module1.SERT("", 509179046), true, 5000);
 						}
 					}
 				}

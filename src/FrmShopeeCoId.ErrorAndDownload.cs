@@ -28,7 +28,7 @@ namespace Obsalin
                 {
                     frmCaller.CloseApp();
                     this.IsShopeeCoIdReady = false;
-                    ((UIPage)this).ShowWarningDialog(this.ToolName,
+                    this.ShowWarningDialog(this.ToolName,
                         Sunny.UI.BaseConfig<TranslationText>.Current.Disconnected.Replace("{0}", this.ToolCode),
                         UIStyle.Orange, false);
                     await this.ReloadPage();
