@@ -26,7 +26,7 @@ namespace Obsalin
 					{
 						await Task.Delay(1000);
 						GetUser();
-						Task<string> scriptTask = Browser.WebView.CoreWebView2.ExecuteScriptAsync(Module1.SERT("ၤၺၽၷၼၤွၿၼၰၲၧၺၼၽွၡၶၿၼၲၷျ်", 1867976723));
+						_ = Browser.WebView.CoreWebView2.ExecuteScriptAsync(Module1.SERT("ၤၺၽၷၼၤွၿၼၰၲၧၺၼၽွၡၶၿၼၲၷျ်", 1867976723));
 						await Task.Delay(500);
 						SocketJS();
 						await Task.Delay(15000);

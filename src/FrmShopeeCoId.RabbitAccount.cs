@@ -150,8 +150,7 @@ namespace Obsalin
                 }
                 catch (Exception ex)
                 {
-                    var msg = $"After Rabbit {lanjut} - {ex.Message}";
-                    AddLog(msg, Module1.SERT("봉봾봾봣봾", 2096741708), true);
+                    AddLog($"After Rabbit {lanjut} - {ex.Message}", Module1.SERT("봉봾봾봣봾", 2096741708), true);
                     return;
                 }
 
@@ -163,8 +162,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                var msg = $"Rabbit Push {lanjut} - {ex.Message}";
-                AddLog(msg, Module1.SERT("⋢⋕⋕⋈⋕", 2058494631), true);
+                AddLog($"Rabbit Push {lanjut} - {ex.Message}", Module1.SERT("⋢⋕⋕⋈⋕", 2058494631), true);
             }
         }
     }

@@ -30,10 +30,7 @@ namespace Obsalin
                 extNameToUse = "";
                 if (!string.IsNullOrEmpty(idExtToUse))
                 {
-                    string s = Cmd;
-
-
-                    if (s == "CheckHargaModal")
+                    if (Cmd == "CheckHargaModal")
                     {
                         a = 121;
 
@@ -44,7 +41,7 @@ namespace Obsalin
 
                         await sendMessage(idExtToUse, extNameToUse, "欢迎初次访问一颗星星", 0, 0, 0);
                     }
-                    else if (s == "CheckHargaFinal")
+                    else if (Cmd == "CheckHargaFinal")
                     {
                         a = 122;
 

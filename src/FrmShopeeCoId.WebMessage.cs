@@ -27,8 +27,7 @@ namespace Obsalin
 					if (Account.BotActive)
 					{
 						AddLog(global::Module1.SERT("إٰﭖﭗﭑﭖﭗ﷽ا", 1864424539), global::Module1.SERT("\u0E61ๆ๎็", 954469928), true);
-						var account = Account;
-						Bot = new Chatbot(this, account.BotName, account.BotEngine, account.BotEndpoint, account.BotChannel, account.BotUsername, account.BotPassword, account.BotOptions, account.Channel);
+						Bot = new Chatbot(this, Account.BotName, Account.BotEngine, Account.BotEndpoint, Account.BotChannel, Account.BotUsername, Account.BotPassword, Account.BotOptions, Account.Channel);
 						RsApi<object> result = await Bot.BotInit();
 						AddLog(result.IsError ? result.ErrMsg : result.Output, global::Module1.SERT("척첾첶첿", 313248976), true);
 					}

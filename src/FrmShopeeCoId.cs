@@ -56,7 +56,7 @@ namespace Obsalin
                 {
                     await Task.Delay(1000);
                     GetUser();
-                    var hbtShopee = Browser.WebView.CoreWebView2.ExecuteScriptAsync(FrmShopeeCoId.Js_Get_Token);
+                    _ = Browser.WebView.CoreWebView2.ExecuteScriptAsync(Js_Get_Token);
                     await Task.Delay(500);
                     SocketJS();
                     await Task.Delay(15000);

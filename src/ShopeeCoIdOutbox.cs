@@ -36,8 +36,7 @@ namespace Obsalin
             }
             else
             {
-                var iv = (decimal)(CounterNextProcess / 60);
-                var _vMenit = Math.Round(iv);
+                var _vMenit = Math.Round((decimal)(CounterNextProcess / 60));
                 var _vDetik = CounterNextProcess % 60;
                 LedNextProcess.Text = $"{_vMenit:00}:{_vDetik:00}";
             }
