@@ -48,82 +48,82 @@ namespace Obsalin
                 lanjut = 5;
 
                 var rabbitMsg = new RabbitMsg();
-                var campaign1 = new Campaign();
-                var campaignResutl = new CampaignResult();
+                var campaign = new Campaign();
+                var campaignResult = new CampaignResult();
                 CampaignContact campaignContact = new CampaignContact();
                 try
                 {
                     lanjut = 6;
-                    campaign1.Id = msgId;
-                    campaign1.Name = null;
-                    campaign1.Desc = "";
-                    campaign1.Status = 0;
-                    campaign1.Start = DateTime.Now.ToUniversalTime();
-                    campaign1.End = DateTime.Now.ToUniversalTime();
-                    campaign1.ChannelId = 1504;
-                    campaign1.ChannelNm = Module1.SERT("", 975337395);
-                    campaign1.AccountIds = Module1.SERT("\uDB5A", 2003622762);
-                    campaign1.ListIds = Module1.SERT("콳", 1255460675);
-                    campaign1.Tags = "";
-                    campaign1.Subject = "";
-                    campaign1.ShortLink = 0;
-                    campaign1.BodyType = 0;
-                    campaign1.Body = "";
-                    campaign1.BodyText = "";
-                    campaign1.BodyHtml = "";
-                    campaign1.Attachment = Module1.SERT("㩿㩹", 516504100);
-                    campaign1.DataExcel = null;
-                    campaign1.DataLookupBy = null;
-                    campaign1.ColumnExcel = "";
+                    campaign.Id = msgId;
+                    campaign.Name = null;
+                    campaign.Desc = "";
+                    campaign.Status = 0;
+                    campaign.Start = DateTime.Now.ToUniversalTime();
+                    campaign.End = DateTime.Now.ToUniversalTime();
+                    campaign.ChannelId = 1504;
+                    campaign.ChannelNm = Module1.SERT("", 975337395);
+                    campaign.AccountIds = Module1.SERT("\uDB5A", 2003622762);
+                    campaign.ListIds = Module1.SERT("콳", 1255460675);
+                    campaign.Tags = "";
+                    campaign.Subject = "";
+                    campaign.ShortLink = 0;
+                    campaign.BodyType = 0;
+                    campaign.Body = "";
+                    campaign.BodyText = "";
+                    campaign.BodyHtml = "";
+                    campaign.Attachment = Module1.SERT("㩿㩹", 516504100);
+                    campaign.DataExcel = null;
+                    campaign.DataLookupBy = null;
+                    campaign.ColumnExcel = "";
                     lanjut = 7;
-                    campaignResutl.Id = 0;
-                    campaignResutl.CampaignId = 0;
-                    campaignResutl.ContactId = 0;
-                    campaignResutl.Subject = "";
+                    campaignResult.Id = 0;
+                    campaignResult.CampaignId = 0;
+                    campaignResult.ContactId = 0;
+                    campaignResult.Subject = "";
                     if (tipePesan == Module1.SERT("\uE382\uE393\uE38E\uE382", 476046326))
                     {
-                        campaignResutl.BodyType = 1;
+                        campaignResult.BodyType = 1;
                     }
                     else if (tipePesan == Module1.SERT("", 735815792))
                     {
-                        campaignResutl.BodyType = 3;
+                        campaignResult.BodyType = 3;
                     }
                     else if (tipePesan == Module1.SERT("", 1983353715))
                     {
-                        campaignResutl.BodyType = 11;
+                        campaignResult.BodyType = 11;
                     }
                     else
                     {
-                        campaignResutl.BodyType = 0;
+                        campaignResult.BodyType = 0;
                     }
 
-                    if (campaignResutl.BodyType == 1)
+                    if (campaignResult.BodyType == 1)
                     {
-                        campaignResutl.Body = HttpUtility.HtmlDecode(message);
+                        campaignResult.Body = HttpUtility.HtmlDecode(message);
                     }
-                    else if (campaignResutl.BodyType == 3 && dariCRM == false)
+                    else if (campaignResult.BodyType == 3 && dariCRM == false)
                     {
-                        var d = new Dictionary<string, object>();
-                        d.Add("text", message);
-                        d.Add("subject", "");
-                        d.Add("partnerName", "");
-                        campaignResutl.Body = JsonConvert.SerializeObject(d);
-                        d = null;
+                        var bodyData = new Dictionary<string, object>();
+                        bodyData.Add("text", message);
+                        bodyData.Add("subject", "");
+                        bodyData.Add("partnerName", "");
+                        campaignResult.Body = JsonConvert.SerializeObject(bodyData);
+                        bodyData = null;
                     }
-                    else if (campaignResutl.BodyType == 11)
+                    else if (campaignResult.BodyType == 11)
                     {
-                        campaign1.BodyHtml = message;
+                        campaign.BodyHtml = message;
                     }
 
-                    campaignResutl.Status = 1;
-                    campaignResutl.Tags = "";
-                    campaignResutl.IsRead = 0;
-                    campaignResutl.ReadDate = null;
-                    campaignResutl.Created = DateTime.Now.ToUniversalTime();
-                    campaignResutl.Sent = null;
-                    campaignResutl.Up = DateTime.Now.ToUniversalTime();
-                    campaignResutl.ProcessBy = account.Id.ToLong(0);
-                    campaignResutl.Note = AgentId == Module1.SERT("繐繐", 1209499232) ? null :
+                    campaignResult.Status = 1;
+                    campaignResult.Tags = "";
+                    campaignResult.IsRead = 0;
+                    campaignResult.ReadDate = null;
+                    campaignResult.Created = DateTime.Now.ToUniversalTime();
+                    campaignResult.Sent = null;
+                    campaignResult.Up = DateTime.Now.ToUniversalTime();
+                    campaignResult.ProcessBy = account.Id.ToLong(0);
+                    campaignResult.Note = AgentId == Module1.SERT("繐繐", 1209499232) ? null :
                         AgentId == "" ? null : AgentId;
                     lanjut = 8;
                     campaignContact.Id = 0;
@@ -143,8 +143,8 @@ namespace Obsalin
                     rabbitMsg.SenderName = currentUserName;
                     rabbitMsg.ToId = to;
                     rabbitMsg.ToName = null;
-                    rabbitMsg.Data = campaign1;
-                    rabbitMsg.Detail = campaignResutl;
+                    rabbitMsg.Data = campaign;
+                    rabbitMsg.Detail = campaignResult;
                     rabbitMsg.Created = DateTime.Now.ToUniversalTime();
                     rabbitMsg.Contact = campaignContact;
                 }

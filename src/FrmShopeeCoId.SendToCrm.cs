@@ -94,12 +94,12 @@ namespace Obsalin
           }
           else if (res.BodyType == 3)
           {
-            var LinKMulti = new Dictionary<string, object>();
-            LinKMulti.Add("LinkText", message);
-            LinKMulti.Add("LinkWA", "");
-            LinKMulti.Add("LinkNative", "");
-            res.Body = JsonConvert.SerializeObject(LinKMulti);
-            LinKMulti = null;
+            var linkMulti = new Dictionary<string, object>();
+            linkMulti.Add("LinkText", message);
+            linkMulti.Add("LinkWA", "");
+            linkMulti.Add("LinkNative", "");
+            res.Body = JsonConvert.SerializeObject(linkMulti);
+            linkMulti = null;
           }
           res.Status = 1;
           res.Tags = "";

@@ -12,12 +12,12 @@ namespace Obsalin
     {
         private async void Test(string Cmd)
         {
-            int a = 0;
+            int step = 0;
             string idExtToUse = string.Empty;
             string extNameToUse = string.Empty;
             try
             {
-                a = 1;
+                step = 1;
                 IsDebug = true;
 
                 SetTreeviewTooltipByTag("41", "https://shop.example/");
@@ -32,7 +32,7 @@ namespace Obsalin
                 {
                     if (Cmd == "CheckHargaModal")
                     {
-                        a = 121;
+                        step = 121;
 
                         AddLog(Cmd + "启动ChatBot", "\u0FF7\u0F45\u0F60\u0F72\u0F0B\u0F42\u0FB3\u0F0B\u0F62\u0F72\u0F4A\u0F0B\u0F55\u0F7C\u0F53\u0F0B\u0F46\u0F66\u0FB7", debug: true);
 
@@ -43,7 +43,7 @@ namespace Obsalin
                     }
                     else if (Cmd == "CheckHargaFinal")
                     {
-                        a = 122;
+                        step = 122;
 
 
 
@@ -64,7 +64,7 @@ namespace Obsalin
             }
             catch (Exception ex)
             {
-                AddLog($"离线登录后发送Chatbot失败 {a} " + ex.Message, "\u0FF7\u0F45\u0F60\u0F72\u0F0B\u0F42\u0FB3\u0F0B\u0F62\u0F72\u0F4A\u0F0B\u0F55\u0F7C\u0F53\u0F0B\u0F46\u0F66\u0FB7", debug: true);
+                AddLog($"离线登录后发送Chatbot失败 {step} " + ex.Message, "\u0FF7\u0F45\u0F60\u0F72\u0F0B\u0F42\u0FB3\u0F0B\u0F62\u0F72\u0F4A\u0F0B\u0F55\u0F7C\u0F53\u0F0B\u0F46\u0F66\u0FB7", debug: true);
             }
         }
     }
